@@ -61,6 +61,13 @@ public class menuManager : MonoBehaviour
             Time.timeScale = 1;
             isAds = false;
         }
+        else if ((Input.GetKeyDown(KeyCode.Escape)) && (Application.loadedLevelName == "MainMenu") && !isSetting)
+        {
+            closeDialog.SetActive(true);
+            mainmenu.SetActive(false);
+            isQuit = true;
+            isAds = true;
+        }
         
     }
 
@@ -86,6 +93,16 @@ public class menuManager : MonoBehaviour
         settingDialog.SetActive(false);
         Time.timeScale = 1;
         isAds = false;
+    }
+
+    public void ButtonSound(string status)
+    {
+        PlayerPrefs.SetString("SoundStatus", status);
+    }
+
+    public void ButtonMusic(string status)
+    {
+        PlayerPrefs.SetString("MusicStatus", status);
     }
 
     public void Yes()
