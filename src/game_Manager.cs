@@ -201,12 +201,11 @@ public class game_Manager : MonoBehaviour
         RCCCarControllerV2.instance.skidSound.volume = 0;
         RCCCarControllerV2.instance.windSound.volume = 0;
         RCCCarControllerV2.instance.brakeSound.volume = 0;
-        // The flags are set but never read, so calling this twice pays out cash and shows an ad
-        // twice.
-        if (!isLevelComplete)
+        if (isLevelComplete)
         {
-            isLevelComplete = true;
+            return;
         }
+        isLevelComplete = true;
         mainCanvas.SetActive(false);
         Time.timeScale = 0;
         levelCompletePanel.SetActive(true);
@@ -224,11 +223,11 @@ public class game_Manager : MonoBehaviour
         RCCCarControllerV2.instance.skidSound.volume = 0;
         RCCCarControllerV2.instance.windSound.volume = 0;
         RCCCarControllerV2.instance.brakeSound.volume = 0;
-        if (!isLevelFailed)
+        if (isLevelFailed)
         {
-            isLevelFailed = true;
-
+            return;
         }
+        isLevelFailed = true;
         mainCanvas.SetActive(false);
         levelFailedPanel.SetActive(true);
         LevelFailedCalculateStats();
