@@ -57,9 +57,14 @@ public class MoreGame : MonoBehaviour {
 	/// </summary>
 	IEnumerator DisplayMoregame(string url, Image img)
 	{
-		var www = new WWW (url);
-		yield return www;
-		// A pivot of Vector2.zero anchors the sprite at its bottom-left corner.
-		img.GetComponent<Image> ().sprite = Sprite.Create (www.texture, new Rect (0, 0, www.texture.width, www.texture.height), Vector2.zero);
+		using (var www = new WWW (url))
+		{
+			yield return www;
+			if (string.IsNullOrEmpty (www.error))
+			{
+				// A pivot of Vector2.zero anchors the sprite at its bottom-left corner.
+				img.GetComponent<Image> ().sprite = Sprite.Create (www.texture, new Rect (0, 0, www.texture.width, www.texture.height), Vector2.zero);
+			}
+		}
 	}
 }

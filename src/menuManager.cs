@@ -167,8 +167,8 @@ public class menuManager : MonoBehaviour
 
 	public void ButtonQuit ()
 	{
-		// The ad call comes just before quitting the app.
+		// The app quits 2 s after the ad call, so the ad can show.
 		AdsManager.Instance.ShowAds ("click_button", 0f);
-		Application.Quit ();
+		Invoke ("Yes", 2f);
 	}
 }

@@ -208,17 +208,28 @@ namespace UnityEngine
 
     /// <summary>
     /// Reads a file:// URL whole when made (there is no network), so it has loaded by the next frame;
-    /// its texture's size comes from the PNG header.
+    /// its texture's size comes from the PNG header. A file that can't be read gives an error and
+    /// no texture. It holds nothing to release.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public Texture2D texture;
+        public string error;
 
         public WWW(string url)
         {
-            var png = Networking.UnityWebRequest.Load(url);
-            texture = new Texture2D { name = url, width = BigEndian(png, 16), height = BigEndian(png, 20) };
+            try
+            {
+                var png = Networking.UnityWebRequest.Load(url);
+                texture = new Texture2D { name = url, width = BigEndian(png, 16), height = BigEndian(png, 20) };
+            }
+            catch (IOException e)
+            {
+                error = e.Message;
+            }
         }
+
+        public void Dispose() { }
 
         static int BigEndian(byte[] b, int at) => b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3];
     }

@@ -87,6 +87,7 @@ public class GameTests
         Application.quit = false;
         menu.ButtonQuit();
         Assert.Equal(new[] { "click_button" }, AdsManager.Instance.placements);
+        Engine.Run(2);
         Assert.True(Application.quit);
     }
 
