@@ -10,7 +10,7 @@ public class SoundsController : MonoBehaviour
 
     void Awake()
     {
-        ad1 = (AudioSource[])gameObject.GetComponents<AudioSource>();
+        ad1 = gameObject.GetComponents<AudioSource>();
         for (int i = 0; i < ad1.Length; i++)
         {
             // A value other than ON or OFF leaves each source's mute state unchanged.

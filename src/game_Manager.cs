@@ -51,7 +51,7 @@ public class game_Manager : MonoBehaviour
     {
 		// The screen stays awake during play, since tilt steering gives no touch input for long
 		// stretches.
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Time.timeScale = 1;
     }
 

@@ -28,7 +28,7 @@ public class menuManager : MonoBehaviour
         {
             AudioListener.volume = 1;
         }
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Time.timeScale = 1;
         print("Showing Banner on Awake");
     }
