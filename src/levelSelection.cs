@@ -79,9 +79,9 @@ public class levelSelection : MonoBehaviour
     /// Shows Next only for level1 or an unlocked level; an unknown name still sets CurrentLevel but
     /// leaves Next's visibility as it was.
     /// </summary>
-    public void SelectScene(string nam)
+    public void SelectScene(string levelName)
     {
-        CurrentLevel = nam;
+        CurrentLevel = levelName;
         if (CurrentLevel == "level1")
         {
             NextButton.SetActive(true);
